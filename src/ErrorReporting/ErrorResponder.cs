@@ -1,0 +1,72 @@
+using System.Windows.Forms;
+using System.Web;
+
+namespace ErrorReporting
+{
+    internal class ErrorResponder
+    {
+        internal static void ReportErrorToUser()
+        {
+            if (ErrorResponder.alreadyReported)
+            {
+                return;
+            }
+            // Set before showing anything, so even a failed or throwing report is never repeated.
+            ErrorResponder.alreadyReported = true;
+            try
+            {
+                ErrorResponder.ShowMessage(ErrorResponder.LookupResource(880));
+            }
+            catch
+            {
+                // Reached when the message box cannot be shown, for example inside a web request;
+                // falls back to writing into the HTTP response.
+                try
+                {
+                    // Outside a web request the context is null, and the failure then goes
+                    // unreported.
+                    if (ErrorResponder.GetCurrentContext() != null)
+                    {
+                        if (ErrorResponder.GetResponse(ErrorResponder.GetCurrentContext()) != null)
+                        {
+                            ((HttpResponse)ErrorResponder.GetResponse(ErrorResponder.GetCurrentContext())).Write((string)ErrorResponder.LookupResource(1046));
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        public ErrorResponder()
+        {
+        }
+
+        static ErrorResponder()
+        {
+        }
+
+        internal static object LookupResource(int id)
+        {
+            return ServiceLocator.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(id);
+        }
+
+        internal static DialogResult ShowMessage(object text)
+        {
+            return MessageBox.Show((string)text);
+        }
+
+        internal static object GetCurrentContext()
+        {
+            return HttpContext.Current;
+        }
+
+        internal static object GetResponse(object context)
+        {
+            return ((HttpContext)context).Response;
+        }
+
+        private static bool alreadyReported;
+    }
+}
