@@ -11,6 +11,12 @@ namespace GeneratorUniqueId
 {
     public class Form1 : Form
     {
+        public Form1()
+        {
+            InitializeComponent();
+            textBox1.Text = GenerateUniqueId().Value;
+        }
+
         internal static KeyValuePair<string, string> GenerateUniqueId()
         {
             List<string> lstStr = new List<string>();
