@@ -23,14 +23,15 @@ namespace GeneratorUniqueId
             lstStr.Add(HardwareInfo.GetMainboardBrand());
             lstStr.Add(HardwareInfo.GetMainboardName());
             lstStr.Add(HardwareInfo.GetProcessorId());
-            // Indexes the logical-disk map by the literal key "\\.\PHYSICALDRIVE0"; the dictionary
-            // indexer throws KeyNotFoundException if no instance carries that exact name, which
-            // aborts the whole ID.
-            lstStr.Add(HardwareInfo.GetHDDSerialNo()["\\\\.\\PHYSICALDRIVE0"]);
+            // Looks up the logical-disk map by the literal key "\\.\PHYSICALDRIVE0"; when no instance
+            // carries that exact name the part stays null and is skipped below.
+            HardwareInfo.GetHDDSerialNo().TryGetValue("\\\\.\\PHYSICALDRIVE0", out string logicalDisk);
+            lstStr.Add(logicalDisk);
             lstStr.Add(HardwareInfo.GetMACAddress());
             // ElementAt(0) throws when the physical-disk class returns no instances; which entry
-            // comes first follows WMI enumeration order, so the value used depends on that order.
-            lstStr.Add(HardwareInfo.GetDiskDriveHDDSerialNo().ElementAt(0).Value);
+            // comes first follows WMI enumeration order, so the name used depends on that order. The
+            // instance name is taken, not its live idle-time counter, so the ID stays the same.
+            lstStr.Add(HardwareInfo.GetDiskDriveHDDSerialNo().ElementAt(0).Key);
 
 
             string str = string.Empty;
@@ -297,11 +298,14 @@ namespace GeneratorUniqueId
             {
                 Dictionary<string, string> result = new Dictionary<string, string>();
                 ManagementClass win32_perfRawData_PerfDisk_PhysicalDisk = new ManagementClass("Win32_PerfRawData_PerfDisk_PhysicalDisk");
-                foreach (ManagementObject mo in win32_perfRawData_PerfDisk_PhysicalDisk.GetInstances())
+                using (ManagementObjectCollection managementObjectCollection = win32_perfRawData_PerfDisk_PhysicalDisk.GetInstances())
                 {
-                    // "as string" yields null for a non-string Name, and Add throws
-                    // ArgumentNullException on a null key.
-                    result.Add(mo["Name"] as string, System.Convert.ToString(mo["PercentIdleTime"]));
+                    foreach (ManagementObject mo in managementObjectCollection)
+                    {
+                        // "as string" yields null for a non-string Name, and Add throws
+                        // ArgumentNullException on a null key.
+                        result.Add(mo["Name"] as string, System.Convert.ToString(mo["PercentIdleTime"]));
+                    }
                 }
                 return result;
             }
@@ -313,9 +317,12 @@ namespace GeneratorUniqueId
             {
                 Dictionary<string, string> result = new Dictionary<string, string>();
                 ManagementClass win32_perfRawData_PerfDisk_LogicalDisk = new ManagementClass("Win32_PerfRawData_PerfDisk_LogicalDisk");
-                foreach (ManagementObject mo in win32_perfRawData_PerfDisk_LogicalDisk.GetInstances())
+                using (ManagementObjectCollection managementObjectCollection = win32_perfRawData_PerfDisk_LogicalDisk.GetInstances())
                 {
-                    result.Add(mo["Name"] as string, System.Convert.ToString(mo["PercentFreeSpace"]));
+                    foreach (ManagementObject mo in managementObjectCollection)
+                    {
+                        result.Add(mo["Name"] as string, System.Convert.ToString(mo["PercentFreeSpace"]));
+                    }
                 }
                 return result;
             }
@@ -397,7 +404,8 @@ namespace GeneratorUniqueId
                 // Unlike GetMainboardBrand, a failing query is not caught here. A null Product
                 // makes ToString throw, which is swallowed so the next board is tried; "None" is
                 // returned if none yields a value.
-                using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = new ManagementObjectSearcher("root\\CIMV2", string.Format("SELECT * FROM {0}", "Win32_BaseBoard")).Get().GetEnumerator())
+                using (ManagementObjectCollection managementObjectCollection = new ManagementObjectSearcher("root\\CIMV2", string.Format("SELECT * FROM {0}", "Win32_BaseBoard")).Get())
+                using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = managementObjectCollection.GetEnumerator())
                 {
                     while (managementObjectEnumerator.MoveNext())
                     {

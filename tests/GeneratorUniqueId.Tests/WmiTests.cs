@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -47,11 +46,16 @@ namespace GeneratorUniqueId.Tests
         {
             UseRepository(Machine);
             var id = Form1.GenerateUniqueId();
-            Assert.Equal("MakerOne+BFEBFBFF+42+001122334455+7", id.Key);
+            Assert.Equal("MakerOne+BFEBFBFF+42+001122334455+0 C:", id.Key);
             Assert.Equal(id.Key, Encoding.UTF8.GetString(Form1.StringUtilities.FromSafeBase64String(id.Value)));
 
-            UseRepository(Machine.Replace("PHYSICALDRIVE0", "PHYSICALDRIVE1"));
-            Assert.Throws<KeyNotFoundException>(() => Form1.GenerateUniqueId());
+            // The disk's idle counter moves on between two runs; the ID must not.
+            UseRepository(Machine.Replace("PercentIdleTime=7", "PercentIdleTime=8"));
+            Assert.Equal(id, Form1.GenerateUniqueId());
+
+            // Logical disks named by volume only: the part is skipped, the ID is still made.
+            UseRepository(Machine.Replace("PHYSICALDRIVE0", "HarddiskVolume1"));
+            Assert.Equal("MakerOne+BFEBFBFF+001122334455+0 C:", Form1.GenerateUniqueId().Key);
         }
 
         [Fact]
