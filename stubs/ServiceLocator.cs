@@ -5,9 +5,9 @@ namespace ErrorReporting
 {
     internal class ServiceLocator
     {
-        internal static class mEqmoE9UxRmX9ogcto
+        internal static class Resources
         {
-            internal static object qZdWvqGMnV(int id)
+            internal static object GetString(int id)
             {
                 return "[" + id + "]";
             }

@@ -49,7 +49,7 @@ namespace ErrorReporting
 
         internal static object LookupResource(int id)
         {
-            return ServiceLocator.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(id);
+            return ServiceLocator.Resources.GetString(id);
         }
 
         internal static DialogResult ShowMessage(object text)
