@@ -39,14 +39,6 @@ namespace ErrorReporting
             }
         }
 
-        public ErrorResponder()
-        {
-        }
-
-        static ErrorResponder()
-        {
-        }
-
         internal static object LookupResource(int id)
         {
             return ServiceLocator.Resources.GetString(id);

@@ -17,10 +17,6 @@ namespace ModuleReflection
             return ModuleInfo.CurrentModuleHandle.GetRuntimeFieldHandleFromMetadataToken(token);
         }
 
-        public ModuleInfo()
-        {
-        }
-
         static ModuleInfo()
         {
             // Cached once per type load; assumes the first module returned by the assembly is the
