@@ -7,7 +7,7 @@ namespace ErrorReporting
     {
         internal static class Resources
         {
-            internal static object GetString(int id)
+            internal static string GetString(int id)
             {
                 return "[" + id + "]";
             }

@@ -29,7 +29,7 @@ namespace ErrorReporting
                     {
                         if (ErrorResponder.GetResponse(ErrorResponder.GetCurrentContext()) != null)
                         {
-                            ((HttpResponse)ErrorResponder.GetResponse(ErrorResponder.GetCurrentContext())).Write((string)ErrorResponder.LookupResource(1046));
+                            ErrorResponder.GetResponse(ErrorResponder.GetCurrentContext()).Write(ErrorResponder.LookupResource(1046));
                         }
                     }
                 }
@@ -39,24 +39,24 @@ namespace ErrorReporting
             }
         }
 
-        internal static object LookupResource(int id)
+        internal static string LookupResource(int id)
         {
             return ServiceLocator.Resources.GetString(id);
         }
 
-        internal static DialogResult ShowMessage(object text)
+        internal static DialogResult ShowMessage(string text)
         {
-            return MessageBox.Show((string)text);
+            return MessageBox.Show(text);
         }
 
-        internal static object GetCurrentContext()
+        internal static HttpContext GetCurrentContext()
         {
             return HttpContext.Current;
         }
 
-        internal static object GetResponse(object context)
+        internal static HttpResponse GetResponse(HttpContext context)
         {
-            return ((HttpContext)context).Response;
+            return context.Response;
         }
 
         private static bool alreadyReported;

@@ -225,14 +225,14 @@ namespace GeneratorUniqueId
             /// </summary>
             /// <param name="hash"></param>
             /// <returns>string has</returns>
-            private static string GetStringFromHash(object hash)
+            private static string GetStringFromHash(byte[] hash)
             {
                 // Two lowercase hex digits per byte, so a SHA-512 digest (64 bytes) yields 128
                 // characters.
                 var strHexa = new StringBuilder();
-                for (int i = 0; i < ((byte[])hash).Length; i++)
+                for (int i = 0; i < hash.Length; i++)
                 {
-                    strHexa.Append(((byte[])hash)[i].ToString("x2"));
+                    strHexa.Append(hash[i].ToString("x2"));
                 }
                 return strHexa.ToString();
             }

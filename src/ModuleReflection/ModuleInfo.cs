@@ -29,9 +29,9 @@ namespace ModuleReflection
             return Type.GetTypeFromHandle(handle);
         }
 
-        internal static ModuleHandle GetModuleHandle(object module)
+        internal static ModuleHandle GetModuleHandle(Module module)
         {
-            return ((Module)module).ModuleHandle;
+            return module.ModuleHandle;
         }
 
         internal static readonly ModuleHandle CurrentModuleHandle;
