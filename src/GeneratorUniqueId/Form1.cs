@@ -134,7 +134,6 @@ namespace GeneratorUniqueId
                 string res;
                 try
                 {
-                    var strHexa = new StringBuilder();
                     using (var fsIn = File.OpenRead(file))
                     {
                         byte[] hash = null;
@@ -183,7 +182,6 @@ namespace GeneratorUniqueId
                 string res;
                 try
                 {
-                    var strHexa = new StringBuilder();
                     byte[] hash = null;
                     switch (algorithm)
                     {
@@ -273,7 +271,6 @@ namespace GeneratorUniqueId
                 // Returns "" when ProcessorId is null or there are no instances.
                 using (ManagementObjectCollection managementObjectCollection = new ManagementClass("Win32_Processor").GetInstances())
                 {
-                    str = "";
                     using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = managementObjectCollection.GetEnumerator())
                     {
                         while (managementObjectEnumerator.MoveNext())
@@ -332,7 +329,6 @@ namespace GeneratorUniqueId
                 string text = string.Empty;
                 using (ManagementObjectCollection managementObjectCollection = new ManagementClass("Win32_NetworkAdapterConfiguration").GetInstances())
                 {
-                    text = string.Empty;
                     using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = managementObjectCollection.GetEnumerator())
                     {
                         while (managementObjectEnumerator.MoveNext())
@@ -375,8 +371,7 @@ namespace GeneratorUniqueId
                                 ManagementObject managementObject = (ManagementObject)managementObjectEnumerator.Current;
                                 try
                                 {
-                                    var t = managementObject.GetPropertyValue("Manufacturer");
-                                    string text = ((t != null) ? t.ToString() : null);
+                                    string text = managementObject.GetPropertyValue("Manufacturer")?.ToString();
                                     if (!string.IsNullOrWhiteSpace(text))
                                     {
                                         return text;
@@ -410,16 +405,12 @@ namespace GeneratorUniqueId
                     while (managementObjectEnumerator.MoveNext())
                     {
                         ManagementObject managementObject = (ManagementObject)managementObjectEnumerator.Current;
+                        try
                         {
-                            try
-                            {
-                                var s = managementObject.GetPropertyValue("Product");
-                                string text = s.ToString();
-                                return text;
-                            }
-                            catch
-                            {
-                            }
+                            return managementObject.GetPropertyValue("Product").ToString();
+                        }
+                        catch
+                        {
                         }
                     }
                 }
