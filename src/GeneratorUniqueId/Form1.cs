@@ -57,8 +57,8 @@ namespace GeneratorUniqueId
             string hash = HashUtilities.GetHashFromString(str, HashUtilities.Algorithm.SHA512);
             // Encodes the joined text, not the hash, so the result can be decoded back to the raw
             // parts with FromSafeBase64String. Returns null if str is empty or whitespace.
-            string b64Hash = StringUtilities.ToSafeBase64String(str);
-            return new KeyValuePair<string, string>(str, b64Hash);
+            string b64Str = StringUtilities.ToSafeBase64String(str);
+            return new KeyValuePair<string, string>(str, b64Str);
         }
 
         private System.ComponentModel.IContainer components;
